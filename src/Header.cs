@@ -1,0 +1,9 @@
+namespace UIDrawingLibCS
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class Header
+    {
+    }
+}

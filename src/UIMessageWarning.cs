@@ -1,0 +1,18 @@
+using System.Drawing;
+using System.Windows.Forms;
+using UIResourceLibCS;
+using CommonUtilLibCS;
+
+namespace UIDrawingLibCS
+{
+    /// <summary>
+    /// Warning message screen; the language extension chooses the resource folder.
+    /// </summary>
+    public class UIMessageWarning : UIMessageBase
+    {
+        public UIMessageWarning(Size szTable) : base(szTable)
+        {
+            m_strRescFileName = "Resources\\UIResource" + m_strLanguageExt + "\\WarningMsg.urs";
+        }
+    }
+}
