@@ -25,11 +25,17 @@ namespace UIDrawingLibCS {
 		}
 
 		public void Draw(System.Drawing.Graphics g, System.Drawing.Image img) {
-			// The angle advances by RotateAngle each frame and stays below 360 in size, for
-			// example 350 plus 20 gives 10.
-			m_dblCurrAngle += RotateAngle;
-			m_dblCurrAngle %=360;
+			// Between Start and Stop the angle advances by RotateAngle each frame and stays below
+			// 360 in size, for example 350 plus 20 gives 10; the image is drawn turned by the
+			// current angle and centred on CenterPoint, also after Stop.
+			if (m_bRotating) {
+				m_dblCurrAngle += RotateAngle;
+				m_dblCurrAngle %=360;
+			}
 			Point ptCenter = CenterPoint;
+			using (Image imgRotate = GetRotateImage(img, m_dblCurrAngle)) {
+				g.DrawImage(imgRotate, ptCenter.X - imgRotate.Width / 2, ptCenter.Y - imgRotate.Height / 2, imgRotate.Width, imgRotate.Height);
+			}
 		}
 		/// <summary>
 		/// The output is the bounding box of the rotated image, with its three corners mapped onto

@@ -607,17 +607,12 @@ namespace UIDrawingLibCS
         public void DrawPocketLight(Graphics g, Image imgLight, Rectangle rcTableArea)
         {
             // Pocket points go clockwise from top-left: corners plus the middle of the long sides.
-            // The top-right point is added twice, so that light is drawn twice.
             List<Point> lstDrawPoint = new List<Point>();
             Point pt = rcTableArea.Location;
             lstDrawPoint.Add(pt);
 
             pt = rcTableArea.Location;
             pt.Offset(rcTableArea.Width / 2, 0);
-            lstDrawPoint.Add(pt);
-
-            pt = rcTableArea.Location;
-            pt.Offset(rcTableArea.Width, 0);
             lstDrawPoint.Add(pt);
 
             pt = rcTableArea.Location;
