@@ -162,6 +162,16 @@ namespace UIDrawingLibCS.Tests
             AssertColor(Color.Red, bmpScreen, 55, 25);
             AssertColor(Color.Black, bmpScreen, 5, 5);
 
+            Bitmap bmpOne = new Bitmap(200, 100);
+            Graphics gOne = Graphics.FromImage(bmpOne);
+            drawing.RealGraphics = gOne;
+            int nBefore = nFrames;
+            drawing.StartOneFrame();
+            Thread.Sleep(300);
+            gOne.Dispose();
+            Assert.Equal(nBefore + 1, nFrames);
+            AssertColor(Color.Red, bmpOne, 55, 25);
+
             MemGraphics mem = new MemGraphics(new Size(20, 20));
             mem.g.FillRectangle(Brushes.Blue, 0, 0, 10, 10);
             Bitmap bmp = Render(40, 40, g => mem.DrawTo(g));
@@ -231,7 +241,8 @@ namespace UIDrawingLibCS.Tests
             Encoding gb2312 = Encoding.GetEncoding("GB2312");
             WriteFile("Anima/帧一.png", Png(4, 4, Color.Red));
             WriteFile("Anima/帧二.png", Png(4, 4, Color.Blue));
-            WriteFile("Anima/AnimationConfig.txt", gb2312.GetBytes("帧一.png|10,10|\r\n帧二.png|20,10|\r\n"));
+            WriteFile("Anima/响.wav", Wav());
+            WriteFile("Anima/AnimationConfig.txt", gb2312.GetBytes("帧一.png|10,10|\r\n帧二.png|20,10|响.wav\r\n"));
             AnimationDraw ani = new AnimationDraw();
             int nOver = 0;
             ani.AnimateOver += (s, e) => nOver++;
