@@ -116,8 +116,12 @@ namespace UIDrawingLibCS.Tests
             AssertColor(Color.Red, Render(100, 100, g => moving.Draw(g, img)), 10, 10);
             Thread.Sleep(100);
             Bitmap bmp = Render(100, 100, g => moving.Draw(g, img));
-            AssertColor(Color.Black, bmp, 10, 10);
-            AssertColor(Color.Black, bmp, 73, 47);
+            Point ptAt = new Point(-1, -1);
+            for (int y = 99; y >= 0; y--)
+                for (int x = 99; x >= 0; x--)
+                    if (bmp.GetPixel(x, y).R > 200) ptAt = new Point(x, y);
+            Assert.InRange(ptAt.X, 20, 65);                                     // part of the way
+            Assert.InRange(ptAt.Y - 10 - (ptAt.X - 10) * 37.0 / 63, -1, 1);      // on the line
             Assert.Equal(0, nOver);
             Thread.Sleep(150);
             bmp = Render(100, 100, g => moving.Draw(g, img, new Size(3, 3)));
