@@ -161,7 +161,7 @@ namespace UIDrawingLibCS
             if (CommonUtility.CheckFileExist(strMoveSound))
             {
                 System.Media.SoundPlayer player = new System.Media.SoundPlayer();
-                player.SoundLocation = strMoveSound;
+                player.SoundLocation = CommonUtility.LocalPath(strMoveSound);
                 player.Play();
             }
         }
@@ -172,7 +172,7 @@ namespace UIDrawingLibCS
             if (CommonUtility.CheckFileExist(strMoveSound))
             {
                 System.Media.SoundPlayer player = new System.Media.SoundPlayer();
-                player.SoundLocation = strMoveSound;
+                player.SoundLocation = CommonUtility.LocalPath(strMoveSound);
                 player.Play();
             }
         }

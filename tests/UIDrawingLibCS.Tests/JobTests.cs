@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -197,12 +198,34 @@ namespace UIDrawingLibCS.Tests
             Assert.True(button.OnMouseDown(new Point(20, 20)));
             Assert.False(button.IsHovering);
             Assert.False(button.OnMouseMove(new Point(60, 60)));
+            // An exception on a sound's pool thread ends a program (this test host goes on), so a
+            // program of its own, Main below, hovers and presses a button with the sounds present.
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UIDrawingLibCS.Tests.exe") + "\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardError = true;
+            Process program = Process.Start(info);
+            string strError = program.StandardError.ReadToEnd();
+            program.WaitForExit();
+            Assert.True(program.ExitCode == 0, strError);
 
             ButtonDraw split = new ButtonDraw();
             split.LoadImageSplit(WriteFile("split.png", Png(40, 20, Color.Red, Color.Lime)));
             split.ButtonRectangle = new Rectangle(0, 0, 20, 20);
             split.OnMouseMove(new Point(10, 10));
             AssertColor(Color.Lime, Render(40, 40, split.Draw), 10, 10);
+        }
+
+        /// <summary>
+        /// Run by Job07 in the current directory: hovers and presses a button, then waits for its
+        /// sounds.
+        /// </summary>
+        private static void Main()
+        {
+            ButtonDraw button = new ButtonDraw();
+            button.ButtonRectangle = new Rectangle(10, 10, 20, 20);
+            button.OnMouseMove(new Point(20, 20));
+            button.OnMouseDown(new Point(20, 20));
+            Thread.Sleep(500);
         }
 
         [Fact]
