@@ -65,8 +65,9 @@ namespace UIDrawingLibCS
             // after this check.
             if (!CommonUtility.CheckFileExist(strConfigFile)) return;
             m_lstAnimaItems.Clear();
-            StreamReader reader = new StreamReader(strConfigFile, Encoding.GetEncoding("GB2312"));
             string sLine = "";
+            // Closed also when a line or an image throws.
+            using (StreamReader reader = new StreamReader(strConfigFile, Encoding.GetEncoding("GB2312")))
             while (!reader.EndOfStream)
             {
                 sLine = reader.ReadLine();
@@ -92,7 +93,6 @@ namespace UIDrawingLibCS
                 }
                 m_lstAnimaItems.Add(item);
             }
-            reader.Close();
             m_nCurrItem = 0;
 
         }

@@ -22,7 +22,7 @@ namespace UIDrawingLibCS
         protected long m_nPauseBeginTicks = 0L;
         protected long m_nPauseEndTicks = 0L;
         protected ResourceData m_rescData;
-        protected StatusEnum m_playStatus;
+        protected StatusEnum m_playStatus = StatusEnum.Stop;
         protected Size m_szDraw = new Size(156, 150);
         protected Point m_ptLoc;
         protected DrawStringLabel m_lblReminder = new DrawStringLabel();

@@ -120,7 +120,8 @@ namespace UIDrawingLibCS{
 			SolidBrush sb = new SolidBrush(m_clrForeColor);
 			Point ptCenter = new Point(m_rcDraw.X + m_rcDraw.Width / 2, m_rcDraw.Y + m_rcDraw.Height / 2);
 			GraphicsPath gPath = new GraphicsPath();
-			FontFamily fontFamily = new FontFamily(m_strFontName);
+			// The font's own family, so a font name that is not installed falls back as in Draw.
+			FontFamily fontFamily = objFont.FontFamily;
 			// GraphicsPath.AddString takes the font style as an int, so the FontStyle flags are
 			// passed by value.
 			gPath.AddString(m_strDraw, fontFamily, (int)fs, m_fFontSize, m_rcDraw, m_sf);
@@ -135,6 +136,8 @@ namespace UIDrawingLibCS{
             g.SmoothingMode = SmoothingMode.HighQuality;
 			g.FillPath(sb, gPath);
 			g.SmoothingMode = oldSmoothingMode;
+			gPath.Dispose();
+			mtx.Dispose();
 			objFont.Dispose();
 			sb.Dispose();
 		}

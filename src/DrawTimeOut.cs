@@ -46,6 +46,8 @@ namespace UIDrawingLibCS {
 			if (nShowSec <= 0) {
 				this.OnOver();
 				m_bVisible = false;
+				gBmp.Dispose();
+				bmp.Dispose();
 				return;
 			}
 

@@ -24,6 +24,9 @@ namespace UIDrawingLibCS
         protected Graphics m_bufferGraphics;
         protected Graphics m_realGraphics;
 
+        // Held by each drawing thread while it draws, so threads draw one after another
+        private readonly object m_objDrawLock = new object();
+
         protected long m_nDrawPreTicks = 0;
         protected long m_nDispFPSPreTicks = 0;
         
@@ -68,11 +71,11 @@ namespace UIDrawingLibCS
         public void StartOneFrame()
         {
             // StartOneFrame never sets m_bRunning, so it neither blocks a later Start nor blocks
-            // another one-frame start.
+            // another one-frame start; the new thread draws once the one before has finished.
             if (m_bRunning)
                 return;
 
-            m_tDispThread = new Thread(OneFrameThreadProc);
+            m_tDispThread = new Thread(() => { lock (m_objDrawLock) OneFrameThreadProc(); });
             m_tDispThread.Start();
         }
 
@@ -81,14 +84,15 @@ namespace UIDrawingLibCS
             if (m_bRunning) return;
 
             m_bRunning = true;
-            m_tDispThread = new Thread(DispThreadProc);
+            m_tDispThread = new Thread(() => { lock (m_objDrawLock) DispThreadProc(); });
             m_tDispThread.Start();
         }
 
         public void Stop()
         {
             // Only clears the flag. The loop sees it on its next pass, and the 100 ms wait covers
-            // about two and a half 40 ms frames.
+            // about two and a half 40 ms frames; a loop still in a slower frame ends there when a
+            // Start has made a new loop meanwhile.
             m_bRunning = false;
             Thread.Sleep(100);
         }
@@ -143,7 +147,7 @@ namespace UIDrawingLibCS
                 m_ptLocation.X, m_ptLocation.Y);
 
             m_bufferGraphics.SmoothingMode = SmoothingMode.HighQuality;
-            while (m_bRunning)
+            while (m_bRunning && m_tDispThread == Thread.CurrentThread)
             {
                 m_bufferGraphics.Clear(Color.Black);
 

@@ -11,7 +11,7 @@ namespace UIDrawingLibCS
     /// </summary>
     public class UIMessageBase : UITableAreaBase
     {
-        public string LanguageExt
+        public virtual string LanguageExt
         {
             get { return m_strLanguageExt; }
             set { m_strLanguageExt = value; }

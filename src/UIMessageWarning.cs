@@ -12,7 +12,19 @@ namespace UIDrawingLibCS
     {
         public UIMessageWarning(Size szTable) : base(szTable)
         {
-            m_strRescFileName = "Resources\\UIResource" + m_strLanguageExt + "\\WarningMsg.urs";
+            LanguageExt = m_strLanguageExt;
+        }
+
+        /// <summary>
+        /// Setting the language extension also points the screen at that language's folder.
+        /// </summary>
+        public override string LanguageExt
+        {
+            set
+            {
+                base.LanguageExt = value;
+                m_strRescFileName = "Resources\\UIResource" + m_strLanguageExt + "\\WarningMsg.urs";
+            }
         }
     }
 }

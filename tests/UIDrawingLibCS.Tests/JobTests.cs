@@ -107,6 +107,13 @@ namespace UIDrawingLibCS.Tests
                     if (bmp.GetPixel(x, y).R > 200) nWhite++;
             Assert.True(nWhite > 20);
             Assert.Equal("Close", msg.OnMouseDown(new Point(750, 470)));
+
+            // A language extension set after construction picks that language's folder.
+            WriteUrs("Resources/UIResource_en/WarningMsg.urs", Entry("MessageBG.png", Png(100, 100, Color.Lime)));
+            UIMessageWarning msgEn = new UIMessageWarning(new Size(1270, 635));
+            msgEn.LanguageExt = "_en";
+            msgEn.Load();
+            AssertColor(Color.Lime, Render(1270, 635, msgEn.Draw), 300, 100);
         }
 
         [Fact]
@@ -172,6 +179,31 @@ namespace UIDrawingLibCS.Tests
             gOne.Dispose();
             Assert.Equal(nBefore + 1, nFrames);
             AssertColor(Color.Red, bmpOne, 55, 25);
+
+            // One-frame starts close together, and a Start after a Stop that returns in the middle
+            // of a slow frame, draw one thread at a time, and the new loop takes the new location.
+            Bitmap bmpSlow = new Bitmap(200, 100);
+            drawing.RealGraphics = Graphics.FromImage(bmpSlow);
+            int nActive = 0, nMostActive = 0;
+            drawing.DrawProcess += (s, e) =>
+            {
+                nMostActive = Math.Max(nMostActive, Interlocked.Increment(ref nActive));
+                Thread.Sleep(250);
+                Interlocked.Decrement(ref nActive);
+            };
+            drawing.StartOneFrame();
+            drawing.StartOneFrame();
+            Thread.Sleep(600);
+            drawing.Start();
+            Thread.Sleep(50);
+            drawing.Stop();
+            drawing.DrawLocation = Point.Empty;
+            drawing.Start();
+            Thread.Sleep(400);
+            drawing.Stop();
+            Thread.Sleep(300);
+            Assert.Equal(1, nMostActive);
+            AssertColor(Color.Red, bmpSlow, 5, 5);
 
             MemGraphics mem = new MemGraphics(new Size(20, 20));
             mem.g.FillRectangle(Brushes.Blue, 0, 0, 10, 10);
