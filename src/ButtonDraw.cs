@@ -93,8 +93,10 @@ namespace UIDrawingLibCS
             ImageDraw img = new ImageDraw();
             img.LoadImage(strFileName);
             // The source image is split horizontally into two halves: left for normal, right for
-            // hover. The existing images are replaced without being disposed.
+            // hover. The existing images and the source are disposed.
             List<ImageDraw> lstImgs = img.SplitH(2);
+            img.Dispose();
+            Dispose();
             m_imgNomal = lstImgs[0];
             m_imgHover = lstImgs[1];
         }
@@ -103,6 +105,8 @@ namespace UIDrawingLibCS
             ImageDraw imgD = new ImageDraw();
             imgD.Image = img;
             List<ImageDraw> lstImgs = imgD.SplitH(2);
+            imgD.Dispose();
+            Dispose();
             m_imgNomal = lstImgs[0];
             m_imgHover = lstImgs[1];
         }

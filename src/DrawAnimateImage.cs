@@ -24,7 +24,10 @@ namespace UIDrawingLibCS
         {
             set
             {
+                // The image before stops its frames, and null just clears.
+                if (m_image != null) ImageAnimator.StopAnimate(m_image, FrameChanged);
                 m_image = value;
+                if (m_image == null) return;
                 // Locking on the image keeps frame selection in FrameChanged from running while
                 // the frames are being inspected here.
                 lock (m_image)
@@ -54,7 +57,8 @@ namespace UIDrawingLibCS
         public void Draw(Graphics g)
         {
             if (m_image == null) return;
-            g.DrawImage(m_image, m_rcDraw);
+            // Locked, so the animator thread does not change the active frame while it is drawn.
+            lock (m_image) g.DrawImage(m_image, m_rcDraw);
         }
         public DrawAnimateImage(Image img)
         {
@@ -63,10 +67,10 @@ namespace UIDrawingLibCS
         
         public void LoadImage(string strFileName)
         {
-            // The old image is disposed even when the new file is missing, leaving a disposed
-            // image in place.
-            if (m_image != null) m_image.Dispose();
+            // A missing file keeps the image there is; else the old image stops its frames and
+            // is disposed.
             if (!CommonUtility.CheckFileExist(strFileName)) return;           
+            if (m_image != null) Dispose();
             m_image = Image.FromFile(strFileName);
             lock (m_image)
             {
@@ -84,6 +88,7 @@ namespace UIDrawingLibCS
         
         public void Dispose()
         {         
+            ImageAnimator.StopAnimate(m_image, FrameChanged);
             m_image.Dispose();            
         }
 

@@ -48,7 +48,7 @@ namespace UIDrawingLibCS {
             double height = (double)image.Height;
             //将旋转角度度数转换为弧度数
             double radian = angle * Math.PI / 180;
-            double radian2 = radian; 
+            double radian2 = radian % (2 * Math.PI); 
 
             //将弧度数转化到[0,2*Pi]区间内
             while (radian2 < 0)
@@ -219,9 +219,9 @@ namespace UIDrawingLibCS {
 
 			PixelFormat pf;
 
-			// A transparent background needs an alpha channel, so 32-bit ARGB is used whatever the
-			// source format.
-			if (bkColor == Color.Transparent)
+			// A transparent background needs an alpha channel, and a palette (indexed) format
+			// takes no Graphics, so 32-bit ARGB is used for them.
+			if (bkColor == Color.Transparent || (bmp.PixelFormat & PixelFormat.Indexed) != 0)
 			{
 				pf = PixelFormat.Format32bppArgb;
 			}
@@ -256,6 +256,9 @@ namespace UIDrawingLibCS {
 			g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
 			g.DrawImageUnscaled(tmp, 1, 1);
 			g.Dispose();
+			tmp.Dispose();
+			path.Dispose();
+			mtrx.Dispose();
 
 			return dst;
 		}
@@ -333,9 +336,10 @@ namespace UIDrawingLibCS {
             {
                 double w = image.Width;
                 double h = image.Height;
-                // The size uses the absolute angle; the branch for over 90 degrees measures from
-                // 90 so the formulas stay in the first quadrant.
-                double ang = Math.Abs(angle);
+                // The size uses the absolute angle less whole half turns, which give the same
+                // size; the branch for over 90 degrees measures from 90 so the formulas stay in
+                // the first quadrant.
+                double ang = Math.Abs(angle) % 180.0;
                 if (ang <= 90.0)
                 {
                     // Degrees to radians, about pi divided by 180.
@@ -375,6 +379,7 @@ namespace UIDrawingLibCS {
             g.RotateTransform(angle);
             g.TranslateTransform(-rotateAtX - offsetX, -rotateAtY - offsetY);
             g.DrawImage(image, new PointF((float)offsetX, (float)offsetY));
+            g.Dispose();
             return rotatedImage;
         }
     }

@@ -48,6 +48,7 @@ namespace UIDrawingLibCS
             GraphicsPath path = GetRoundedRect(baseRect, radius);
 
             Graphics.FillPath(brush, path);
+            path.Dispose();
         }
 
 
@@ -80,9 +81,11 @@ namespace UIDrawingLibCS
                 // centre x of 60.
                 mtx.RotateAt((float)RotateAngle, new PointF(x + width / 2, y + height / 2));
                 path.Transform(mtx);        // 回転を指定する
+                mtx.Dispose();
             }
 
             Graphics.DrawPath(pen, path);
+            path.Dispose();
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace UIDrawingLibCS
         }
 
         /// <summary>
-        /// Set only by the Image setter, LoadImage and Resize. The image-taking constructor leaves
-        /// it empty.
+        /// Set by the image-taking constructor, the Image setter, LoadImage, Resize and Rotate.
         /// </summary>
         public Size ImageSize
         {
@@ -117,6 +116,7 @@ namespace UIDrawingLibCS
             // Stores the given image itself, not a clone, so it becomes owned and later disposed
             // here.
             m_img = img;
+            if (img != null) m_szImage = img.Size;
             m_bVisible = true;
             m_clrBorder = Color.Green;
             m_bDrawBorder = false;
@@ -157,6 +157,7 @@ namespace UIDrawingLibCS
             Rectangle rcDest = new Rectangle(0, 0, nR, ImageSize.Height);
             Rectangle rcSrc = new Rectangle(ImageSize.Width - nR, 0, nR, ImageSize.Height);
             g.DrawImage(m_img, rcDest, rcSrc, GraphicsUnit.Pixel);
+            g.Dispose();
 
             return bmpRest;
         }
@@ -208,6 +209,7 @@ namespace UIDrawingLibCS
             if (m_img != null)
             {
                 m_img.Dispose();
+                m_img = null;
             }
             // Copying into a new Bitmap and disposing the loaded image lets the file be released,
             // since Image.FromFile holds it open until disposal.
@@ -301,6 +303,7 @@ namespace UIDrawingLibCS
                 ImageDraw imgDraw1 = new ImageDraw();
                 Image img1 = lstImg[i];
                 imgDraw1.Image = img1;
+                img1.Dispose();
                 lstImgDraw.Add(imgDraw1);
             }
 
@@ -336,12 +339,14 @@ namespace UIDrawingLibCS
                     Graphics graphic = Graphics.FromImage(nextImage);
                     
                     graphic.DrawImage(OriginalImage, 0, 0, destRect, GraphicsUnit.Pixel);
+                    graphic.Dispose();
                     // The tag is row then column, two digits each. For example, row 1, column 2 is
                     // "0102".
                     nextImage.Tag = yi.ToString("00") + xi.ToString("00");
                     Pieces.Add(nextImage);
                 }
             }
+            OriginalImage.Dispose();
             
             return Pieces;
         }
@@ -355,8 +360,10 @@ namespace UIDrawingLibCS
         public void Rotate(RotateTypeEnum rotateType)
         {
             // Rotates the stored image in place, so an image must be loaded. 90 and 270 also swap
-            // the draw rectangle's width and height, keeping its top-left corner.
+            // the image size and the draw rectangle's width and height, keeping its top-left
+            // corner.
             m_img.RotateFlip((RotateFlipType)rotateType);
+            m_szImage = m_img.Size;
 
             switch (rotateType)
             {

@@ -85,7 +85,16 @@ namespace UIDrawingLibCS.Tests
             {
                 AssertColor(ani.CurrentFrame == 1 ? Color.Blue : Color.Red, Render(2, 2, ani.Draw), 1, 1);
             }
-            ImageAnimator.StopAnimate(ani.Image, null);
+
+            ani.LoadImage("missing.gif");                                 // keeps the image it has
+            lock (ani.Image) Render(2, 2, ani.Draw);
+            ani.LoadImage(WriteFile("anim2.gif", Gif(Color.Lime, Color.Blue)));
+            int nFrames = 0;
+            ani.OnFrameChanged += (s, e) => Interlocked.Increment(ref nFrames);
+            Thread.Sleep(1000);
+            Assert.InRange(nFrames, 1, 13);                               // 100 ms frames of one image
+            ani.Dispose();
+            AssertProgramRuns("gif");                                     // stops its frames on Dispose
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -230,15 +230,8 @@ namespace UIDrawingLibCS.Tests
             Assert.True(button.OnMouseDown(new Point(20, 20)));
             Assert.False(button.IsHovering);
             Assert.False(button.OnMouseMove(new Point(60, 60)));
-            // An exception on a sound's pool thread ends a program (this test host goes on), so a
-            // program of its own, Main below, hovers and presses a button with the sounds present.
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UIDrawingLibCS.Tests.exe") + "\"");
-            info.UseShellExecute = false;
-            info.RedirectStandardError = true;
-            Process program = Process.Start(info);
-            string strError = program.StandardError.ReadToEnd();
-            program.WaitForExit();
-            Assert.True(program.ExitCode == 0, strError);
+            // A program of its own, Main below, hovers and presses a button with the sounds present.
+            AssertProgramRuns("button");
 
             ButtonDraw split = new ButtonDraw();
             split.LoadImageSplit(WriteFile("split.png", Png(40, 20, Color.Red, Color.Lime)));
@@ -248,15 +241,25 @@ namespace UIDrawingLibCS.Tests
         }
 
         /// <summary>
-        /// Run by Job07 in the current directory: hovers and presses a button, then waits for its
-        /// sounds.
+        /// Run by AssertProgramRuns in the current directory: "button" hovers and presses a button,
+        /// then waits for its sounds (Job07); "gif" plays anim.gif, disposes it, then waits for the
+        /// animator's next frames (DrawingTests).
         /// </summary>
-        private static void Main()
+        private static void Main(string[] args)
         {
-            ButtonDraw button = new ButtonDraw();
-            button.ButtonRectangle = new Rectangle(10, 10, 20, 20);
-            button.OnMouseMove(new Point(20, 20));
-            button.OnMouseDown(new Point(20, 20));
+            if (args[0] == "gif")
+            {
+                DrawAnimateImage ani = new DrawAnimateImage();
+                ani.LoadImage("anim.gif");
+                ani.Dispose();
+            }
+            else
+            {
+                ButtonDraw button = new ButtonDraw();
+                button.ButtonRectangle = new Rectangle(10, 10, 20, 20);
+                button.OnMouseMove(new Point(20, 20));
+                button.OnMouseDown(new Point(20, 20));
+            }
             Thread.Sleep(500);
         }
 
@@ -392,6 +395,18 @@ namespace UIDrawingLibCS.Tests
             bmp = Render(200, 200, g => rotate.Draw(g, imgWide));
             AssertColor(Color.Red, bmp, 100, 70);
             AssertColor(Color.Black, bmp, 130, 100);
+
+            // The helpers take any angle, and a palette bitmap.
+            Bitmap imgFile = new Bitmap(new MemoryStream(Png(40, 20, Color.Red, Color.Blue)));    // 96 dpi, as read from a file
+            Assert.Equal(new Size(20, 40), rotate.RotateImage(imgFile, 20, 10, 270, true).Size);
+            Bitmap bmpTurned = rotate.RotateImageS(imgFile, 40), bmpTurnedAgain = rotate.RotateImageS(imgFile, 400);
+            Assert.Equal(bmpTurned.Size, bmpTurnedAgain.Size);
+            for (int x = 0; x < bmpTurned.Width; x++)
+                for (int y = 0; y < bmpTurned.Height; y++)
+                    Assert.Equal(bmpTurned.GetPixel(x, y), bmpTurnedAgain.GetPixel(x, y));
+            Bitmap imgPalette = new Bitmap(4, 2, PixelFormat.Format8bppIndexed);
+            imgPalette.SetResolution(96, 96);
+            Assert.Equal(new Size(4, 6), DrawRotateImage.KiRotate(imgPalette, 90, Color.Black).Size);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -31,6 +32,22 @@ namespace UIDrawingLibCS.Tests
         {
             Directory.SetCurrentDirectory(m_strOldDir);
             Directory.Delete(m_strDir, true);
+        }
+
+        /// <summary>
+        /// Runs this test program's Main (in JobTests) with the argument in the current directory, as
+        /// a program of its own: an exception on a pool or animator thread ends a program, while this
+        /// test host goes on. Asserts that the program ends normally.
+        /// </summary>
+        protected static void AssertProgramRuns(string strArgument)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UIDrawingLibCS.Tests.exe") + "\" " + strArgument);
+            info.UseShellExecute = false;
+            info.RedirectStandardError = true;
+            Process program = Process.Start(info);
+            string strError = program.StandardError.ReadToEnd();
+            program.WaitForExit();
+            Assert.True(program.ExitCode == 0, strError);
         }
 
         /// <summary>Writes a file under the temporary folder, making its folders.</summary>
