@@ -145,8 +145,8 @@ namespace UIDrawingLibCS
         public virtual void Draw(Graphics g)
         {
             if (!m_bVisible) return;
-            int nImageCout = m_lstAnimaItems.Count;
-            if (nImageCout <= 0) return;
+            int nImageCount = m_lstAnimaItems.Count;
+            if (nImageCount <= 0) return;
             long nCurrTicks = DateTime.Now.Ticks;
             // The first Draw call starts the frame timer, so the first frame shows for a full gap.
             if (m_nImageChangeFirstTicks == 0L)
@@ -161,7 +161,7 @@ namespace UIDrawingLibCS
                 m_nCurrItem++;
                 // Wrapping back to frame 0 raises AnimateOver once per full loop, and the
                 // animation keeps running afterwards.
-                if (m_nCurrItem > nImageCout - 1)
+                if (m_nCurrItem > nImageCount - 1)
                 {
                     m_nCurrItem = 0;
                     DoExit();

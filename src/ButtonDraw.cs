@@ -172,11 +172,11 @@ namespace UIDrawingLibCS
         public static void PlayExeSound()
         {
             string strPath = @"Resources\Sound\";
-            string strMoveSound = strPath + "MouseDown.wav";
-            if (CommonUtility.CheckFileExist(strMoveSound))
+            string strExeSound = strPath + "MouseDown.wav";
+            if (CommonUtility.CheckFileExist(strExeSound))
             {
                 System.Media.SoundPlayer player = new System.Media.SoundPlayer();
-                player.SoundLocation = CommonUtility.LocalPath(strMoveSound);
+                player.SoundLocation = CommonUtility.LocalPath(strExeSound);
                 player.Play();
             }
         }

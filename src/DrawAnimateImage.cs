@@ -13,7 +13,7 @@ namespace UIDrawingLibCS
         private int m_nFrameCount = 1;
         private int m_nCurrentFrame = 0;
         private System.Drawing.Imaging.FrameDimension frameDimension;
-        private bool m_nCanAnimate;
+        private bool m_bCanAnimate;
         private bool m_bIsPlaying;
 
         private Rectangle m_rcDraw;
@@ -32,8 +32,8 @@ namespace UIDrawingLibCS
                 // the frames are being inspected here.
                 lock (m_image)
                 {
-                    m_nCanAnimate = ImageAnimator.CanAnimate(m_image);
-                    if (m_nCanAnimate)
+                    m_bCanAnimate = ImageAnimator.CanAnimate(m_image);
+                    if (m_bCanAnimate)
                     {
                         Guid[] guids = m_image.FrameDimensionsList;
                         // Only the first frame dimension is used, which for GIFs is the time
@@ -74,8 +74,8 @@ namespace UIDrawingLibCS
             m_image = Image.FromFile(strFileName);
             lock (m_image)
             {
-                m_nCanAnimate = ImageAnimator.CanAnimate(m_image);
-                if (m_nCanAnimate)
+                m_bCanAnimate = ImageAnimator.CanAnimate(m_image);
+                if (m_bCanAnimate)
                 {
                     Guid[] guids = m_image.FrameDimensionsList;
                     frameDimension = new System.Drawing.Imaging.FrameDimension(guids[0]);
@@ -93,7 +93,7 @@ namespace UIDrawingLibCS
         }
 
         public Image Image { get { return m_image; } }
-        public bool CanAnimate { get { return m_nCanAnimate; } }
+        public bool CanAnimate { get { return m_bCanAnimate; } }
         public int FrameCount { get { return m_nFrameCount; } }
         public int CurrentFrame { get { return m_nCurrentFrame; } }
         private void FrameChanged(object sender, EventArgs e)

@@ -63,14 +63,14 @@ namespace UIDrawingLibCS
                 m_nChangePrevTicks = nCurrTicks;
             }
             long nPassedMs = CommonUtility.Ticks2MilliSecond(m_nChangePrevTicks, nCurrTicks);
-            long nFGp = 10;
+            long nFrameGap = 10;
             if (FPS > 0)
             {
                 // Frame interval in milliseconds; for example, FPS 10 gives 100 ms. FPS 0 or below
                 // falls back to 10 ms, and FPS above 1000 gives 0 ms, so every Draw advances.
-                nFGp = 1000 / FPS;
+                nFrameGap = 1000 / FPS;
             }
-            if (nPassedMs > nFGp)
+            if (nPassedMs > nFrameGap)
             {
                 m_nChangePrevTicks = nCurrTicks;
                 m_nDrawIndex++;

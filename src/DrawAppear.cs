@@ -68,11 +68,11 @@ namespace UIDrawingLibCS
             {
                 // Size grows linearly with elapsed time; for example, at 500 of 1000 ms a 220-wide
                 // image is 110 wide.
-                double nWidth = m_szOver.Width * nPassed * 1d / m_nDuringMilliSecond;
-                double nHeight = m_szOver.Height * nPassed * 1d / m_nDuringMilliSecond;
+                double dblWidth = m_szOver.Width * nPassed * 1d / m_nDuringMilliSecond;
+                double dblHeight = m_szOver.Height * nPassed * 1d / m_nDuringMilliSecond;
                 Size sz = new Size();
-                sz.Width = (int)Math.Round(nWidth, 0);
-                sz.Height = (int)Math.Round(nHeight, 0);
+                sz.Width = (int)Math.Round(dblWidth, 0);
+                sz.Height = (int)Math.Round(dblHeight, 0);
 
                 // Skips the first instants, when the rounded size is still zero.
                 if (sz.Width <= 0 || sz.Height <= 0) return;

@@ -123,8 +123,8 @@ namespace UIDrawingLibCS
                 nPassTicks = nPassTicks / 10000000;
                 // Maps seconds to a frame; for example, 10 frames over 20 s shows frame 5 at 10 s.
                 // TotalSecond must be set above zero before Start.
-                double nInd = (1.0 * nPassTicks * m_rescData.Count / m_nTotalSecond);
-                m_nImageIndex = (int)Math.Round(nInd, 0);
+                double dblIndex = (1.0 * nPassTicks * m_rescData.Count / m_nTotalSecond);
+                m_nImageIndex = (int)Math.Round(dblIndex, 0);
                 // Over fires once, when the rounded index reaches the frame count, and this can
                 // happen slightly before TotalSecond has fully passed.
                 if (m_nImageIndex >= m_rescData.Count)

@@ -54,13 +54,13 @@ namespace UIDrawingLibCS
             }
             else
             {
-                double nWidth = m_szInit.Width * nPassed * 1d / m_nDuringMilliSecond;
-                double nHeight = m_szInit.Height * nPassed * 1d / m_nDuringMilliSecond;
+                double dblWidth = m_szInit.Width * nPassed * 1d / m_nDuringMilliSecond;
+                double dblHeight = m_szInit.Height * nPassed * 1d / m_nDuringMilliSecond;
                 Size sz = new Size();
                 // Size shrinks linearly; for example, at 250 of 1000 ms a 200-wide image is 150
                 // wide.
-                sz.Width = m_szInit.Width - (int)Math.Round(nWidth, 0);
-                sz.Height = m_szInit.Height - (int)Math.Round(nHeight, 0);
+                sz.Width = m_szInit.Width - (int)Math.Round(dblWidth, 0);
+                sz.Height = m_szInit.Height - (int)Math.Round(dblHeight, 0);
 
                 Rectangle rcDraw = new Rectangle();
                 rcDraw.X = m_ptCenter.X - (int)Math.Round(sz.Width / 2d, 0);

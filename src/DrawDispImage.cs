@@ -9,7 +9,7 @@ namespace UIDrawingLibCS {
 	/// </summary>
 	public class DrawDispImage {
 		private DrawAppear m_drawAppear;
-		private DrawDisappear m_drawDisppear;
+		private DrawDisappear m_drawDisappear;
 		private Size m_szMax;
 		private bool m_bMaxSize;
 		private Image m_aniImage;
@@ -52,8 +52,8 @@ namespace UIDrawingLibCS {
 			m_drawAppear.Appeared += new EventHandler(DrawAppear_Appeared);
 			m_drawAppear.DuringMilliSecond = 500;
 			
-			m_drawDisppear = new DrawDisappear();
-			m_drawDisppear.Disappeared += new EventHandler(DrawDisppear_Disappeared);
+			m_drawDisappear = new DrawDisappear();
+			m_drawDisappear.Disappeared += new EventHandler(DrawDisappear_Disappeared);
 			
 			m_bMaxSize = false;
 		}
@@ -61,7 +61,7 @@ namespace UIDrawingLibCS {
 		/// <summary>
 		/// Resets the three-phase state so the same object can be shown again from the start.
 		/// </summary>
-		void DrawDisppear_Disappeared(object sender, EventArgs e)
+		void DrawDisappear_Disappeared(object sender, EventArgs e)
 		{
 			m_bVisible = false;
 			m_bMaxSize = false;
@@ -116,7 +116,7 @@ namespace UIDrawingLibCS {
 			if (m_drawAppear.MaxSize.IsEmpty) {
 				Rectangle rcOver = CommonUtilLibCS.CommonUtility.Convert2Rectangle(m_ptCenter, m_szMax);
 				m_drawAppear.RectangleOver = rcOver ;
-				m_drawDisppear.RectangleInit= rcOver ; 
+				m_drawDisappear.RectangleInit= rcOver ; 
 			}
 			Image img = m_aniImage; 
 			if (img == null) return;
@@ -134,7 +134,7 @@ namespace UIDrawingLibCS {
 					// For example, with DispDuringTime 3000 the image stays at full size for the
 					// first three seconds of the hold phase, then fades out.
 					if (nDur2Ms >= m_nDispDuringTime) {
-						m_drawDisppear.Draw(g, img);
+						m_drawDisappear.Draw(g, img);
 					} else {
 						Rectangle rcMax = CommonUtilLibCS.CommonUtility.Convert2Rectangle(m_ptCenter, m_szMax);
 						g.DrawImage(img, rcMax);

@@ -75,8 +75,8 @@ namespace UIDrawingLibCS {
 			long nDur2Ms = nDurTicks / 10000;
 			// Distance grows linearly with time; with length 200 and DuringTime 1000, after 250 ms
 			// the image is 50 pixels along.
-			long dblCurrLen = nDur2Ms*this.m_nMoveTotalLen / m_nDuringTime;
-			UtilLine ulCurr = new UtilLine(m_ptStart, this.m_dblMoveAngle, dblCurrLen);
+			long nCurrLen = nDur2Ms*this.m_nMoveTotalLen / m_nDuringTime;
+			UtilLine ulCurr = new UtilLine(m_ptStart, this.m_dblMoveAngle, nCurrLen);
 			Point ptCurr = ulCurr.P2;
 			UtilLine ulAtStart = new UtilLine(m_ptStart, ptCurr);
 			// Once past the total length the position is clamped to the end point exactly, so the

@@ -40,8 +40,8 @@ namespace UIDrawingLibCS {
 
 			}
 		    GraphicsPath MyGraphicsPath = new GraphicsPath(); 
-			int m_nRadius = 300;
-			Rectangle rcEllipse = CommonUtility.Convert2Rectangle(ptOffset, m_nRadius) ;
+			int nRadius = 300;
+			Rectangle rcEllipse = CommonUtility.Convert2Rectangle(ptOffset, nRadius) ;
             MyGraphicsPath.AddEllipse(rcEllipse); 
 			PathGradientBrush myPathGradientBrush = new PathGradientBrush( MyGraphicsPath); 
             myPathGradientBrush.CenterColor = Color.White; 

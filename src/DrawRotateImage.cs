@@ -10,7 +10,7 @@ namespace UIDrawingLibCS {
 	/// </summary>
 	public class DrawRotateImage {
 		private bool m_bRotating = false;
-		private float m_dblCurrAngle = 0;
+		private float m_fCurrAngle = 0;
 
 		public DrawRotateImage() {
 			
@@ -29,11 +29,11 @@ namespace UIDrawingLibCS {
 			// 360 in size, for example 350 plus 20 gives 10; the image is drawn turned by the
 			// current angle and centred on CenterPoint, also after Stop.
 			if (m_bRotating) {
-				m_dblCurrAngle += RotateAngle;
-				m_dblCurrAngle %=360;
+				m_fCurrAngle += RotateAngle;
+				m_fCurrAngle %=360;
 			}
 			Point ptCenter = CenterPoint;
-			using (Image imgRotate = GetRotateImage(img, m_dblCurrAngle)) {
+			using (Image imgRotate = GetRotateImage(img, m_fCurrAngle)) {
 				g.DrawImage(imgRotate, ptCenter.X - imgRotate.Width / 2, ptCenter.Y - imgRotate.Height / 2, imgRotate.Width, imgRotate.Height);
 			}
 		}

@@ -578,8 +578,8 @@ namespace UIDrawingLibCS
             Point ptCenter = new Point(point.X + UIHandOperImage.HandImageSize.Width, point.Y + UIHandOperImage.HandImageSize.Height);
             // The hand check decides when the dwell on this button is complete; only then is the
             // button pressed through OnMouseDown.
-            bool bHandCted = m_handCheck.Check(bDraw);
-            if (bHandCted)
+            bool bHandChecked = m_handCheck.Check(bDraw);
+            if (bHandChecked)
             {
                 strRtn = OnMouseDown(point);
             }
