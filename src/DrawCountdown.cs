@@ -53,9 +53,6 @@ namespace UIDrawingLibCS
             m_playStatus = StatusEnum.Stop;
             m_nCurrImage = 0;
 
-            // This path is built but not used afterwards.
-            string strDotWavPath = m_strSettingPath + @"CommonUI\CountDown\CountDown.wav";
-
             m_lblReminder.FontName = "方正卡通简体";
             m_lblReminder.FontSize = 30;
             m_lblReminder.AlignmentHor = StringAlignment.Center;

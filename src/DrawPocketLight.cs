@@ -47,7 +47,7 @@ namespace UIDrawingLibCS {
             myPathGradientBrush.CenterColor = Color.White; 
 			// The gradient centre is the pocket point itself, so the brightest spot sits on the
 			// pocket.
-			myPathGradientBrush.CenterPoint = (PointF)ptOffset; 
+			myPathGradientBrush.CenterPoint = ptOffset; 
             myPathGradientBrush.SurroundColors = new Color[] { Color.Transparent }; 
             g.FillEllipse(myPathGradientBrush, rcEllipse); 
 			MyGraphicsPath.Dispose();

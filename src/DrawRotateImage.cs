@@ -44,8 +44,8 @@ namespace UIDrawingLibCS {
 		public Bitmap RotateImageS(Image image, float angle) {
             if (image == null)
                 throw new ArgumentNullException("image");
-            double width = (double)image.Width;
-            double height = (double)image.Height;
+            double width = image.Width;
+            double height = image.Height;
             //将旋转角度度数转换为弧度数
             double radian = angle * Math.PI / 180;
             double radian2 = radian % (2 * Math.PI); 
@@ -378,7 +378,7 @@ namespace UIDrawingLibCS {
             g.TranslateTransform(rotateAtX + offsetX, rotateAtY + offsetY);
             g.RotateTransform(angle);
             g.TranslateTransform(-rotateAtX - offsetX, -rotateAtY - offsetY);
-            g.DrawImage(image, new PointF((float)offsetX, (float)offsetY));
+            g.DrawImage(image, new PointF(offsetX, offsetY));
             g.Dispose();
             return rotatedImage;
         }

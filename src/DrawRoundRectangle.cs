@@ -174,7 +174,7 @@ namespace UIDrawingLibCS
                     path.AddEllipse(baseRect);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // 円の場合
                 path.AddEllipse(baseRect);

@@ -37,7 +37,7 @@ namespace UIDrawingLibCS{
 			m_rcDraw = new Rectangle();
 			// This default font may be missing on a machine; callers often set FontName.
 			m_strFontName = "方正卡通简体";
-			m_fFontSize =(float)9;
+			m_fFontSize =9;
 			m_clrBackColor = Color.Black;
 			m_clrForeColor = Color.White;
 			m_sf = new StringFormat();
@@ -79,7 +79,7 @@ namespace UIDrawingLibCS{
 		/// </summary>
 		public int FontSize{
 			get{return (int)m_fFontSize;}
-			set{m_fFontSize =(float)value;}
+			set{m_fFontSize =value;}
 		}
 		public float FontSizeF {
 			get { return m_fFontSize; }
@@ -129,7 +129,7 @@ namespace UIDrawingLibCS{
 			// 360 minus the angle turns the text the other way from a plain rotation by
 			// RotateAngle.
 			float fAngle = 360.0f-(float)RotateAngle;
-			mtx.RotateAt(fAngle, new PointF((float)ptCenter.X, (float)ptCenter.Y));
+			mtx.RotateAt(fAngle, new PointF(ptCenter.X, ptCenter.Y));
 			gPath.Transform(mtx);
 			// The caller's smoothing mode is kept and restored after the fill.
 			SmoothingMode oldSmoothingMode = g.SmoothingMode;

@@ -239,7 +239,7 @@ namespace UIDrawingLibCS
 
                     g.DrawImage(m_img, rcRawImg);
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                 }
             }
@@ -322,8 +322,8 @@ namespace UIDrawingLibCS
             // width 100 in 3 pieces gives 33 px each, leaving the last column unused.
             Bitmap OriginalImage = new Bitmap(m_img);
 
-            int PieceWidth = (int)(m_img.Width / xPieces);
-            int PieceHeight = (int)(m_img.Height / yPieces);
+            int PieceWidth = m_img.Width / xPieces;
+            int PieceHeight = m_img.Height / yPieces;
             
             List<Image> Pieces = new List<Image>();
             

@@ -125,7 +125,7 @@ namespace UIDrawingLibCS
                 // バッファーを十分から画面に描画する。順に描画は行わない。
                 m_drawBuffer.Render(m_realGraphics);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             m_bufferGraphics.Dispose();
@@ -158,7 +158,7 @@ namespace UIDrawingLibCS
                     // バッファーを十分から画面に描画する。順に描画は行わない。
                     m_drawBuffer.Render(m_realGraphics);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
 

@@ -405,7 +405,6 @@ namespace UIDrawingLibCS
         /// <param name="pt"></param>
         public virtual ButtonDraw OnMouseMove(Point pt)
         {
-            Point point = pt;
             ButtonDraw bDraw = null;
             if (m_lstButtons == null) return bDraw;
             // Every button gets the move, so earlier buttons can update their state. The last one
@@ -428,8 +427,6 @@ namespace UIDrawingLibCS
 		/// <param name="pt"></param>
         public virtual string OnMouseDown(Point pt)
         {
-            Point point = pt;
-
             foreach (ButtonDraw draw in m_lstButtons)
             {
                 // The first button hit wins. The cue head animation is cleared so it does not stay
@@ -575,7 +572,6 @@ namespace UIDrawingLibCS
             }
 
             m_nCueOnButtonPrevTicks = nNowTicks;
-            Point ptCenter = new Point(point.X + UIHandOperImage.HandImageSize.Width, point.Y + UIHandOperImage.HandImageSize.Height);
             // The hand check decides when the dwell on this button is complete; only then is the
             // button pressed through OnMouseDown.
             bool bHandChecked = m_handCheck.Check(bDraw);
