@@ -116,8 +116,8 @@ namespace UIDrawingLibCS
                 // Elapsed play time excludes paused time. During a pause the state is Pause, so
                 // this branch runs only when not paused.
                 long nPassTicks = nCurrTicks - m_nFirstTicks - (m_nPauseEndTicks - m_nPauseBeginTicks);
-                // 10,000,000 ticks per second; it truncates to whole seconds.
-                nPassTicks = nPassTicks / 10000000;
+                // Truncates to whole seconds.
+                nPassTicks = nPassTicks / TimeSpan.TicksPerSecond;
                 // Maps seconds to a frame; for example, 10 frames over 20 s shows frame 5 at 10 s.
                 // TotalSecond must be set above zero before Start.
                 double dblIndex = (1.0 * nPassTicks * m_rescData.Count / m_nTotalSecond);

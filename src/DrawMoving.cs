@@ -71,8 +71,7 @@ namespace UIDrawingLibCS {
 		protected Point GetNewPosition() {
 			long nCurrTicks = DateTime.Now.Ticks;
 			long nDurTicks = nCurrTicks - m_nFirstTicks;
-			// One tick is 100 ns, so 10000 ticks make a millisecond.
-			long nDur2Ms = nDurTicks / 10000;
+			long nDur2Ms = nDurTicks / TimeSpan.TicksPerMillisecond;
 			// Distance grows linearly with time; with length 200 and DuringTime 1000, after 250 ms
 			// the image is 50 pixels along.
 			long nCurrLen = nDur2Ms*this.m_nMoveTotalLen / m_nDuringTime;
